@@ -1,0 +1,24 @@
+using UnityEngine;
+using System.Linq;
+
+public class EquipEffectDatabase : MonoBehaviour {
+    [SerializeField]
+    private Entity_EquipEffect effectEntity;
+
+	public EquipEffect GenerateRandomEffect()
+	{
+        // Rarity is decided once per effect candidate, so each row is compared against a fresh
+        // roll and the filtered set mixes rarities unpredictably.
+        var effects = this.effectEntity.param.Where(effect => effect.rarity == ProbabilityCalculator.DecideRarityForEquipEffect()).ToList();
+
+        if(!effects.Any())
+        {
+            print ("Unexpected: unknown effect");
+            return null;
+        }
+
+        // Integer Range excludes the upper bound, so the index is always valid for the list.
+        int randomIndex = UnityEngine.Random.Range(0, effects.Count());
+        return new EquipEffect(effects.ElementAt(randomIndex));
+    }
+}
