@@ -55,7 +55,7 @@ public abstract class BaseCharacter {
     /// </summary>
     public void AddStatusEffect(Status.Effect e)
     {
-        if (e == Status.Effect.None)
+        if (e == Status.Effect.NONE)
             return;
 
         if (effect.ContainsKey(e))

@@ -238,7 +238,7 @@ public class PlayerManager : MonoBehaviour
 		// gives 240 exp.
 		AddExperienceAndSetLevel(result.experience * battleNum);
 		this.Money += result.money * battleNum;
-		Entity_Place.Param param = GameManager.placeDatabase.SearchEnemies(GameManager.placeId);
+		List<BaseCharacter> param = GameManager.placeDatabase.SearchEnemies(GameManager.placeId);
 		List<BaseEquip> acquiredEquips = BattleCtrl.instance.ShortItemDrop(param, battleNum);
 		List<BaseEquip> acquiredEquipsAfterSell = new List<BaseEquip>();
 		List<BaseEquip> selledEquips = new List<BaseEquip>();

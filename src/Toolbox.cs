@@ -77,7 +77,7 @@ public static class Toolbox
 	/// <summary>
 	/// Returns equip name with color by string tag.
 	/// </summary>
-	public static string EquipNameWithColor(BaseEquip e, bool baseBlack)
+	public static string EquipNameWithColor(BaseEquip e, bool baseBlack = false)
 	{
 		var color = baseBlack ? "<color=black>" : "<color=white>";
 
