@@ -3,8 +3,8 @@ using UnityEngine;
 
 public abstract class BaseSkill {
     public int Id { get; set; }
-    public string Name { private get; set; }
-    public string NameJp { private get; set; }
+    public string Name { get; set; }
+    public string NameJp { get; set; }
     public string LocalizedName()
     {
         return (LocalizeManager.Language() == "jp") ? NameJp : Name;
@@ -12,7 +12,7 @@ public abstract class BaseSkill {
     public int Level { get; set; }
     public string Image { get; set; }
     public string Description { get; set; }
-    public string DescriptionJp { private get; set; }
+    public string DescriptionJp { get; set; }
     public string LocalizeDescription()
     {
         return (LocalizeManager.Language () == "jp") ? DescriptionJp : Description;

@@ -18,8 +18,8 @@ public abstract class BaseCharacter {
     public abstract bool IsPlayer { get; }
 
     public int Id { get; set; }
-    public string Name { private get; set; }
-	public string NameJp { private get; set; }
+    public string Name { get; set; }
+	public string NameJp { get; set; }
 	/// <summary>
 	/// Only the "jp" language picks NameJp; every other language falls back to Name.
 	/// </summary>
