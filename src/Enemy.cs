@@ -21,6 +21,8 @@ public class Enemy : BaseCharacter {
         BaseHP = enemy.hitpoint;
         BasePower = enemy.power;
         BaseDefence = enemy.defenece;
+        BaseGuard = enemy.guard;
+        BaseEvade = enemy.evade;
         // All table enemies share a morale of 50.
         BaseMorale = 50;
         Experience = enemy.experience;

@@ -66,6 +66,8 @@ public class Player : BaseCharacter
             RequireItem = player.requireItem;
         }
         Range = Target.RangeFromString(player.range);
+        BaseGuard = player.guard;
+        BaseEvade = player.evade;
 
         this.weapon = new BaseEquip();
         this.armor = new BaseEquip();
