@@ -387,6 +387,15 @@ public class BattleCtrl : MonoBehaviour {
 			
 			// Every hit that is not dodged or stunned does at least 1 damage before guard halving.
 			int damage = Mathf.Clamp((int)(mul * attacker.TotalPower) - defence, 1, int.MaxValue);
+			// Power up or down is applied before the hit is shown, so the number shown is the HP lost.
+			if(attacker.effect.ContainsKey(Status.Effect.POWERDOWN)){
+				PrintLog(attacker.LocalizedName()+"ha powerdown:"+attacker.effect[Status.Effect.POWERDOWN]);
+				damage /= 2;
+			}
+			if(attacker.effect.ContainsKey(Status.Effect.POWERUP)){
+				PrintLog(attacker.LocalizedName()+"ha powerup:"+attacker.effect[Status.Effect.POWERUP]);
+				damage *= 2;
+			}
 			if(attacker.effect.ContainsKey(Status.Effect.STUN)){
 				damage = 0;
 				PrintLog(attacker.LocalizedName()+LocalizeManager.FindUIText("stun"));
@@ -406,16 +415,6 @@ public class BattleCtrl : MonoBehaviour {
 				SoundManager.instance.AttackRandom();
 				defender.GetCharacterGO().GetComponent<CharacterPersona>().TriggerAttacked(damage);
 				defender.AddStatusEffect(effect);
-			}
-			// Power up or down is applied after the effect was shown, so the number shown can
-			// differ from the HP lost.
-			if(attacker.effect.ContainsKey(Status.Effect.POWERDOWN)){
-				PrintLog(attacker.LocalizedName()+"ha powerdown:"+attacker.effect[Status.Effect.POWERDOWN]);
-				damage /= 2;
-			}
-			if(attacker.effect.ContainsKey(Status.Effect.POWERUP)){
-				PrintLog(attacker.LocalizedName()+"ha powerup:"+attacker.effect[Status.Effect.POWERUP]);
-				damage *= 2;
 			}
 			// Clamped so HP never drops below 0; the upper limit is the current HP.
 			defender.CurrentHP = Mathf.Clamp(defender.CurrentHP - damage, 0, defender.CurrentHP);

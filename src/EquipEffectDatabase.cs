@@ -7,9 +7,9 @@ public class EquipEffectDatabase : MonoBehaviour {
 
 	public EquipEffect GenerateRandomEffect()
 	{
-        // Rarity is decided once per effect candidate, so each row is compared against a fresh
-        // roll and the filtered set mixes rarities unpredictably.
-        var effects = this.effectEntity.param.Where(effect => effect.rarity == ProbabilityCalculator.DecideRarityForEquipEffect()).ToList();
+        // Rarity is rolled once, then the effect is picked among the rows of that rarity.
+        var rarity = ProbabilityCalculator.DecideRarityForEquipEffect();
+        var effects = this.effectEntity.param.Where(effect => effect.rarity == rarity).ToList();
 
         if(!effects.Any())
         {

@@ -39,8 +39,7 @@ public class EquipManager : MonoBehaviour
 
 	public bool Improve(BaseEquip e)
 	{
-		// The check is strict, so money equal to the cost is not enough to pay for the upgrade.
-		if(GameManager.playerManager.Money > ImproveExpense(e)) 
+		if(GameManager.playerManager.Money >= ImproveExpense(e)) 
 		{
 			GameManager.playerManager.Money -= ImproveExpense(e);
 			e.Improve++;

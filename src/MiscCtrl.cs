@@ -236,15 +236,13 @@ public class MiscCtrl : MonoBehaviour
                 }else if (GameManager.playerManager.SpentDiamond(4)) {
                     GameManager.equipManager.MaxNum += 2;
                     CommonCtrl.instance.CreateNotification(LocalizeManager.FindUIText("item_add"));
+                    if(GameManager.equipManager.MaxNum == 100) {
+                        GameManager.trophyManager.Clear(43);
+                    }
                 }else {
                     CommonCtrl.instance.CreateNotification(LocalizeManager.FindUIText("no_diamond"));
                 }
             });
-        }
-        // This runs when the confirm opens, not after the purchase, so the 100 trophy clears on
-        // the next opening once the cap is reached.
-        if(GameManager.equipManager.MaxNum == 100) {
-            GameManager.trophyManager.Clear(43);
         }
     }
 

@@ -136,7 +136,7 @@ public class Player : BaseCharacter
     public override double TotalEvade { 
         get {
             double final = BaseEvade
-            + EquipsList().Sum(e => e.TotalGuard()) 
+            + EquipsList().Sum(e => e.TotalEvade()) 
             + passiveSkills.Sum(p => p.EvadeMultiplier); 
 
             // Evade is capped at 0.7 whatever the equipment and skills add.

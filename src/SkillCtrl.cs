@@ -218,7 +218,7 @@ public class SkillCtrl : MonoBehaviour
 		// スキルレベルアップ
 		if (skill.LevelUp (skillLevel)) {
 			// 装備スキルのアップの場合はplayからも参照されているのでここで変更して反映させる
-			if ((isActiveSkill (skill)) && GameManager.playerManager.Hero ().Id == skill.Id) {
+			if ((isActiveSkill (skill)) && GameManager.playerManager.Hero ().activeSkill.Id == skill.Id) {
 				GameManager.playerManager.Hero ().activeSkill = (ActiveSkill)skill;
 			}
 			// レベルが1ならスキルをplayerに追加する
