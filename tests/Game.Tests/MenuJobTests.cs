@@ -139,6 +139,18 @@ public class MenuJobTests : SceneTest
 		Run("tap PurchaseButton 4");
 		Assert.Equal(5, Diamonds);
 		Assert.Null(Find("popupPurchasePanel"));
+		StoreInventory.marketPays = true;
+		try
+		{
+			Run("tap PurchaseButton 2");
+		}
+		finally
+		{
+			StoreInventory.marketPays = false;
+		}
+		Assert.Equal(15, Diamonds);
+		Assert.Equal("15", Text("diamondText"));
+		Assert.Contains(LocalizeManager.FindUIText("purchase_diamond_nortification"), Notifications());
 	}
 
 	[Fact]
