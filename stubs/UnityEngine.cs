@@ -34,10 +34,6 @@ namespace UnityEngine
 
 		public static implicit operator bool(Object o) { return !IsNull(o); }
 
-		public override bool Equals(object o) { return ReferenceEquals(this, o); }
-
-		public override int GetHashCode() { return base.GetHashCode(); }
-
 		public static T Instantiate<T>(T original) where T : Object
 		{
 			var go = original as GameObject ?? (original as Component).gameObject;
@@ -79,17 +75,13 @@ namespace UnityEngine
 	{
 		public GameObject gameObject { get; internal set; }
 		public Transform transform { get { return gameObject.transform; } }
-		public string tag { get { return gameObject.tag; } set { gameObject.tag = value; } }
 		public new string name { get { return gameObject.name; } set { gameObject.name = value; } }
 		public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
 		public T GetComponentInChildren<T>() { return gameObject.GetComponentInChildren<T>(); }
 		public T[] GetComponentsInChildren<T>() { return gameObject.GetComponentsInChildren<T>(); }
 	}
 
-	public class Behaviour : Component
-	{
-		public bool enabled = true;
-	}
+	public class Behaviour : Component { }
 
 	public class Coroutine
 	{
@@ -212,8 +204,6 @@ namespace UnityEngine
 			if (!wasActive && gameObject.activeInHierarchy) Engine.Activate(gameObject);
 		}
 
-		public void SetParent(Transform p) { SetParent(p, true); }
-
 		public void Rotate(float x, float y, float z) { }
 
 		public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }
@@ -221,9 +211,9 @@ namespace UnityEngine
 
 	public class Animator : Behaviour
 	{
-		public readonly List<string> triggers = new List<string>();
+		public string trigger;
 		public readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
-		public void SetTrigger(string name) { triggers.Add(name); }
+		public void SetTrigger(string name) { trigger = name; }
 		public void SetBool(string name, bool value) { bools[name] = value; }
 	}
 
@@ -236,7 +226,6 @@ namespace UnityEngine
 	public static class Time
 	{
 		public static float deltaTime { get { return Engine.FrameTime; } }
-		public static float time { get { return (float)Engine.now; } }
 	}
 
 	public static class Debug
@@ -408,7 +397,7 @@ namespace UnityEngine
 			foreach (var b in behaviours.ToList()) if (!b.destroyed) Send(b, "OnApplicationQuit");
 		}
 
-		static bool Live(MonoBehaviour b) { return !b.destroyed && b.enabled && b.gameObject.activeInHierarchy; }
+		static bool Live(MonoBehaviour b) { return !b.destroyed && b.gameObject.activeInHierarchy; }
 
 		static readonly Dictionary<(Type, string), MethodInfo> messages = new Dictionary<(Type, string), MethodInfo>();
 
