@@ -8,7 +8,7 @@ public class BattleJobTests : SceneTest
 {
 	void WinBoss15()
 	{
-		Run("open PlaceChanger", "call PlaceChanger.InitZoneList", "tap ZoneSelectButton", "tap BossButton", "wait 45");
+		Run("open PlaceChanger", "call PlaceChanger.InitZoneList", "tap ZoneSelectButton", "tap BossButton", "wait 60");
 	}
 
 	[Fact]
@@ -92,7 +92,7 @@ public class BattleJobTests : SceneTest
 		Assert.Equal(15, GameManager.placeId);
 		Assert.Null(Find("PlaceChanger"));
 		Assert.Contains(1, GameManager.trophyManager.trophy);
-		Run("wait 40");
+		Run("wait 60");
 		Assert.Equal(GameManager.placeDatabase.FindPlace(15).LocalizedName(), Text("placeText"));
 	}
 

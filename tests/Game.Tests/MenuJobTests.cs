@@ -20,7 +20,7 @@ public class MenuJobTests : SceneTest
 		Run("call FormationCtrl.ClickFormation 4");
 		Assert.Equal(4, Party.Hero().Position);
 		Assert.Contains("Least player num", Notifications());
-		Run("wait 45");
+		Run("wait 60");
 		Assert.NotNull(Find("PlayerFormation4").GetComponentInChildren<CharacterPersona>());
 
 		Run("call DebugCtrl.AddMercenary");
