@@ -16,6 +16,18 @@ public static class Commands
 		var words = line.Trim().Split(new[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
 		if (words.Length == 0 || words[0].StartsWith("#")) return;
 		Console.WriteLine("> " + line.Trim());
+		try
+		{
+			Run(words);
+		}
+		catch (Exception e) when (e is FormatException || e is ArgumentNullException || e is InvalidCastException || e is OverflowException)
+		{
+			Console.WriteLine("bad argument: " + e.Message);
+		}
+	}
+
+	static void Run(string[] words)
+	{
 		var name = words.Length > 1 ? words[1] : null;
 		var rest = words.Length > 2 ? words[2] : null;
 		switch (words[0])

@@ -438,7 +438,15 @@ namespace UnityEngine
 		/// <summary>Moves a coroutine to its next yield; false when it has ended.</summary>
 		internal static bool Step(Coroutine c)
 		{
-			if (c.owner.destroyed || !c.routine.MoveNext()) return false;
+			try
+			{
+				if (c.owner.destroyed || !c.routine.MoveNext()) return false;
+			}
+			catch (Exception e)
+			{
+				Debug.Log(e);
+				return false;
+			}
 			var wait = c.routine.Current as WaitForSeconds;
 			c.wakeTime = now + (wait == null ? FrameTime : wait.seconds);
 			return true;
