@@ -130,7 +130,8 @@ public static class Commands
 
 	static void Show(string name)
 	{
-		var roots = name == null ? Engine.Objects.Where(o => o.transform.parent == null && o.activeInHierarchy) : Active(name);
+		// With no name: every root, and the popups shown, which may hold no text.
+		var roots = name == null ? Engine.Objects.Where(o => (o.transform.parent == null || o.name.StartsWith("popup")) && o.activeInHierarchy) : Active(name);
 		if (!roots.Any()) Console.WriteLine(name + ": not shown");
 		foreach (var root in roots)
 		{
