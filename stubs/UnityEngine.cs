@@ -142,7 +142,7 @@ namespace UnityEngine
 			if (activeSelf_ == value) return;
 			activeSelf_ = value;
 			if (activeInHierarchy) Engine.Activate(this);
-			else Engine.StopCoroutines(this);
+			else Engine.StopCoroutines();
 		}
 
 		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
@@ -430,7 +430,7 @@ namespace UnityEngine
 			foreach (var child in go.transform.children.ToList()) Activate(child.gameObject);
 		}
 
-		internal static void StopCoroutines(GameObject go)
+		internal static void StopCoroutines()
 		{
 			coroutines.RemoveAll(c => !c.owner.gameObject.activeInHierarchy);
 		}
