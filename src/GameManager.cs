@@ -38,6 +38,7 @@ public class GameManager : MonoBehaviour
 			instance = this;
 		} else if (instance != this) {
 			Destroy(gameObject);
+			return;
 		}
 		DontDestroyOnLoad(gameObject);
 		// Vsyncを切っていないとapplicationのfpsの上限は60になるが60fpsはバッテリーの消費が激しいので30に下げる

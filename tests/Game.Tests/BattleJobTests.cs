@@ -20,6 +20,11 @@ public class BattleJobTests : SceneTest
 		Assert.NotNull(Find("popupTutorial"));
 		Assert.Equal(GameManager.placeDatabase.FindPlace(1).LocalizedName(), Text("placeText"));
 		Assert.Contains(LocalizeManager.FindUIText("encounter"), Text("LogText"));
+		// A second copy of the game manager, as a scene that holds one would load, leaves the first in charge.
+		var party = Party;
+		UnityEngine.Object.Instantiate(Find("Bootstrap").GetComponent<Bootstrap>().gameManagerPrefab);
+		UnityEngine.Engine.EndOfFrame();
+		Assert.Same(party, Party);
 	}
 
 	[Fact]
