@@ -236,8 +236,8 @@ public class PlayerManager : MonoBehaviour
 	{
 		// Rewards are the per-battle average times the battle count, e.g. 12 exp across 20 battles
 		// gives 240 exp.
-		AddExperienceAndSetLevel(result.experience * battleNum);
-		this.Money += result.money * battleNum;
+		AddExperienceAndSetLevel((int)Math.Min((long)result.experience * battleNum, int.MaxValue - CurrentExp));
+		this.Money += (long)result.money * battleNum;
 		List<BaseCharacter> param = GameManager.placeDatabase.SearchEnemies(GameManager.placeId);
 		List<BaseEquip> acquiredEquips = BattleCtrl.instance.ShortItemDrop(param, battleNum);
 		List<BaseEquip> acquiredEquipsAfterSell = new List<BaseEquip>();
@@ -258,8 +258,8 @@ public class PlayerManager : MonoBehaviour
 
 		HouchiResult houchiResult = BattleCtrl.instance.houchiResultScript;
 		houchiResult.battleNumText.text = battleNum.ToString();
-		houchiResult.experienceTxt.text = (result.experience * battleNum).ToString();
-		houchiResult.moneyText.text = (result.money * battleNum).ToString();
+		houchiResult.experienceTxt.text = ((long)result.experience * battleNum).ToString();
+		houchiResult.moneyText.text = ((long)result.money * battleNum).ToString();
 
 		int legendNum = 0, rareNum = 0, magicNum = 0, normalNum = 0;
 		foreach (BaseEquip b in acquiredEquipsAfterSell)

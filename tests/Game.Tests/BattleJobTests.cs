@@ -74,6 +74,13 @@ public class BattleJobTests : SceneTest
 		Assert.True(int.Parse(Text("battleNumText")) > 0);
 		Assert.True(Party.Money > money);
 		Assert.Contains("Legend:", Text("itemText"));
+		// Rewards past the int range are added whole: 30000 a battle over the 100000 battles cap.
+		money = Party.Money;
+		for (int i = 0; i < 3; i++) Party.StockBattleResult(30000, 30000, 0.03f);
+		Party.AddHouchiOrSkipResult(60, true);
+		Assert.True(Party.Money >= money + 3000000000L);
+		Assert.Equal("3000000000", Text("experienceTxt"));
+		Assert.Equal(999, Party.Level);
 	}
 
 	[Fact]
