@@ -102,6 +102,6 @@ public class CharacterGenerator {
 
     public static BaseCharacter CreateRandomEnemy()
     {
-        return new Enemy() { Name = "ENEMY" + Toolbox.GenerateUniqueString(3), BaseHP = 2, BasePower = 2, Experience = 2 };
+        return new Enemy() { Name = "ENEMY" + Toolbox.GenerateUniqueString(3), NameJp = "エネミー" + Toolbox.GenerateUniqueString(3), BaseHP = 2, BasePower = 2, Experience = 2 };
     }
 }

@@ -198,8 +198,7 @@ public class DisplayItemManager : MonoBehaviour
     // Called from OnClick Event
     public void Equip()
     {
-        // Uses the last switched-on character toggle found; if none is on, temp stays null and the
-        // equip call below dereferences it.
+        // Uses the last switched-on character toggle found; if none is on, nothing is equipped.
         PlayerButton temp = null;
         foreach (var obj in GameObject.FindGameObjectsWithTag("CharacterToggle"))
         {
@@ -212,6 +211,7 @@ public class DisplayItemManager : MonoBehaviour
         if (temp == null)
         {
             print("Unexpected");
+            return;
         }
 
         foreach (var obj in GameObject.FindGameObjectsWithTag("ItemToggle"))

@@ -8,6 +8,7 @@ public static class ProbabilityCalculator
 		var randomBytes = new byte[4];
 		var rnd = new RNGCryptoServiceProvider();
 		rnd.GetBytes(randomBytes);
+		rnd.Dispose();
 		var seed = BitConverter.ToInt32(randomBytes, 0);
 		UnityEngine.Random.seed = seed;
 		return UnityEngine.Random.value;

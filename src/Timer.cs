@@ -27,7 +27,7 @@ public class Timer : MonoBehaviour {
 
 	public bool IsReachHouchiTime()
 	{
-		if (GetHouchiMinutes () > LEAST_HOUCHI_MINUTES) {
+		if (GetHouchiMinutes () >= LEAST_HOUCHI_MINUTES) {
 			return true;
 		}
 

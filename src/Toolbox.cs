@@ -47,6 +47,7 @@ public static class Toolbox
 		var generator = new RNGCryptoServiceProvider();
 		var seed = new byte[4];
 		generator.GetBytes(seed);
+		generator.Dispose();
 		return BitConverter.ToInt32(seed, 0);
 	}
 
