@@ -37,6 +37,9 @@ public class BattleJobTests : SceneTest
 		Assert.Contains(LocalizeManager.FindUIText("win"), log);
 		Assert.True(Party.Level > 1 && Party.Money > 0);
 		Assert.NotEqual("<color=yellow>0/h</color>", Text("expRateText"));
+		// The enemies guard and evade as their table rows say: the Bat evades and the Goblin guards.
+		var enemies = GameManager.placeDatabase.GenerateEnemyFromPlace(1);
+		Assert.Equal((0.15, 0.15), (enemies[1].TotalEvade, enemies[2].TotalGuard));
 	}
 
 	[Fact]
