@@ -158,15 +158,15 @@ public class BattleCtrl : MonoBehaviour {
 						GameManager.playerManager.AddDiamond(1);
 						PrintLog(LocalizeManager.FindUIText("get_diamond")+"1");
 					}
-					GameManager.trophyManager.Clear(30);
+					GameManager.trophyManager.Clear(TrophyData.FIRST_BOSS_KILL);
 					if(bossId==15 && !GameManager.rebirthManager.Rebirthed()){
 						OpenReview();
 					}else if(bossId==37){
-						GameManager.trophyManager.Clear(31);
+						GameManager.trophyManager.Clear(TrophyData.HELL_CLEAR);
 					}else if(bossId==64){
-						GameManager.trophyManager.Clear(32);
+						GameManager.trophyManager.Clear(TrophyData.VOLCANO_CLEAR);
 					}else if(bossId==84){
-						GameManager.trophyManager.Clear(33);
+						GameManager.trophyManager.Clear(TrophyData.GAME_CLEAR);
 					}
 				}
 				battleInfoAnim.SetTrigger("WinBoss");
@@ -642,7 +642,7 @@ public class BattleCtrl : MonoBehaviour {
 		}
 		if(GameManager.playerManager.SpentDiamond(1)){
 		playerManager.AddHouchiOrSkipResult(elapseMin, false);
-		GameManager.trophyManager.Clear(20);
+		GameManager.trophyManager.Clear(TrophyData.SKIP_1);
 		GameManager.instance.Save();
 		}
 	}

@@ -284,8 +284,7 @@ public class DisplayItemManager : MonoBehaviour
         {
             GameManager.equipManager.Sell(e);
         }
-        // Trophy ids 4 and 3 are unlocked on sell and improve respectively.
-        GameManager.trophyManager.Clear(4);
+        GameManager.trophyManager.Clear(TrophyData.FIRST_EQUIP_SELL);
         BattleCtrl.instance.InitStats();
         // Re-lists with the active filter, since sold items no longer exist.
         this.DisplayItemsFromCurrentItemKind();
@@ -310,7 +309,7 @@ public class DisplayItemManager : MonoBehaviour
         SoundManager.instance.TapButton();
         BaseEquip e = this.FindToggleOnEquip();
         GameManager.equipManager.Improve(e);
-        GameManager.trophyManager.Clear(3);
+        GameManager.trophyManager.Clear(TrophyData.FIRST_EQUIP_IMPROVE);
         BattleCtrl.instance.InitStats();
         this.DisplayItemsFromCurrentItemKind();
     }

@@ -52,7 +52,7 @@ public class MapSelectButton : MonoBehaviour {
 		GameManager.bossId = -1;
 		BattleCtrl.instance.nextPlaceText.text = GameManager.placeDatabase.FindPlace(GameManager.placeId).LocalizedName();
 		BattleCtrl.instance.battleInfoAnim.SetBool("NextPlace", true);
-		GameManager.trophyManager.Clear (1);
+		GameManager.trophyManager.Clear (TrophyData.FIRST_MAP_CHANGE);
 		placeChanger.SetActive(false);
 		SoundManager.instance.TapButton();
 	}

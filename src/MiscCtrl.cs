@@ -175,7 +175,7 @@ public class MiscCtrl : MonoBehaviour
                 GameManager.playerManager.ResetSkill();
                 CommonCtrl.instance.CreateNotification(LocalizeManager.FindUIText("skill_reset"));
                 // achive trophy
-                GameManager.trophyManager.Clear(2);
+                GameManager.trophyManager.Clear(TrophyData.FIRST_SKILL_RESET);
             } else {
             CommonCtrl.instance.CreateNotification(LocalizeManager.FindUIText("no_diamond"));
             }
@@ -200,9 +200,9 @@ public class MiscCtrl : MonoBehaviour
                 if(GameManager.playerManager.SpentDiamond(1)) {
                     GameManager.equipManager.MaxNum += 2;
                     CommonCtrl.instance.CreateNotification(LocalizeManager.FindUIText("item_add"));
-                    GameManager.trophyManager.Clear(40);
+                    GameManager.trophyManager.Clear(TrophyData.FIRST_ITEM_MAX_ENHANCE);
                     if(GameManager.equipManager.MaxNum == 50) {
-                        GameManager.trophyManager.Clear(41);
+                        GameManager.trophyManager.Clear(TrophyData.ITEM_50);
                     }
                 }else {
                 CommonCtrl.instance.CreateNotification(LocalizeManager.FindUIText("no_diamond"));
@@ -218,7 +218,7 @@ public class MiscCtrl : MonoBehaviour
                     GameManager.equipManager.MaxNum += 2;
                     CommonCtrl.instance.CreateNotification(LocalizeManager.FindUIText("item_add"));
                     if(GameManager.equipManager.MaxNum == 70) {
-                        GameManager.trophyManager.Clear(42);
+                        GameManager.trophyManager.Clear(TrophyData.ITEM_70);
                     }
                 }else {
                 CommonCtrl.instance.CreateNotification(LocalizeManager.FindUIText("no_diamond"));
@@ -237,7 +237,7 @@ public class MiscCtrl : MonoBehaviour
                     GameManager.equipManager.MaxNum += 2;
                     CommonCtrl.instance.CreateNotification(LocalizeManager.FindUIText("item_add"));
                     if(GameManager.equipManager.MaxNum == 100) {
-                        GameManager.trophyManager.Clear(43);
+                        GameManager.trophyManager.Clear(TrophyData.ITEM_100);
                     }
                 }else {
                     CommonCtrl.instance.CreateNotification(LocalizeManager.FindUIText("no_diamond"));

@@ -425,37 +425,37 @@ public class PlayerManager : MonoBehaviour
 
 			if (Level == MAXPLAYERNUM)
 			{
-			    GameManager.trophyManager.Clear(11);
+			    GameManager.trophyManager.Clear(TrophyData.LEVEL_10);
 		    }
 			else if (Level == 50)
 			{
-			    GameManager.trophyManager.Clear(12);
+			    GameManager.trophyManager.Clear(TrophyData.LEVEL_50);
 		    }
 			else if (Level == 100)
 			{
-			    GameManager.trophyManager.Clear(13);
+			    GameManager.trophyManager.Clear(TrophyData.LEVEL_100);
 		    }
 			else if (Level == 200)
 			{
-			    GameManager.trophyManager.Clear(14);
+			    GameManager.trophyManager.Clear(TrophyData.LEVEL_200);
 		    }
 			else if (Level == 300)
 			{
-			    GameManager.trophyManager.Clear(15);
+			    GameManager.trophyManager.Clear(TrophyData.LEVEL_300);
 		    }
 			else if (Level == 500)
 			{
-			    GameManager.trophyManager.Clear(16);
+			    GameManager.trophyManager.Clear(TrophyData.LEVEL_500);
 		    }
 			else if (Level == 700)
 			{
-			    GameManager.trophyManager.Clear(17);
+			    GameManager.trophyManager.Clear(TrophyData.LEVEL_700);
 		    }
 			else if (Level == 900) {
-			    GameManager.trophyManager.Clear(18);
+			    GameManager.trophyManager.Clear(TrophyData.LEVEL_900);
 			}
 			else if (Level == 999) {
-			    GameManager.trophyManager.Clear(19);
+			    GameManager.trophyManager.Clear(TrophyData.LEVEL_999);
 			}
             // Every party member's base stats are rebuilt from the new level row and its own
             // modifiers, so equipment and passives are not part of the base.
