@@ -423,7 +423,7 @@ public class PlayerManager : MonoBehaviour
             Level += 1;
 			SkillPoint += 1;
 
-			if (Level == MAXPLAYERNUM)
+			if (Level == 10)
 			{
 			    GameManager.trophyManager.Clear(TrophyData.LEVEL_10);
 		    }
