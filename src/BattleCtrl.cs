@@ -201,7 +201,7 @@ public class BattleCtrl : MonoBehaviour {
 		expRateText.text = "<color=yellow>"+ Enhancer.WithComma(playerManager.CalcAverageBattleResult(3600).Key) + "/h</color>";
 		moneyRateText.text = "<color=yellow>"+ Enhancer.WithComma(playerManager.CalcAverageBattleResult(3600).Value) + "/h</color>";
 		totalStrength.text = Enhancer.WithComma(playerManager.TotalStrength());
-		diamondText.text = Enhancer.WithComma(Soomla.Store.StoreInventory.GetItemBalance("diamond_currency_id"));
+		diamondText.text = Enhancer.WithComma(Soomla.Store.StoreInventory.GetItemBalance(DiamondAssets.CURRENCY_ID));
 	}
 	
 	public static void StartBattle(){

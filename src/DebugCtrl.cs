@@ -62,6 +62,6 @@ public class DebugCtrl : MonoBehaviour
     }
 
     public void AddDia() {
-        Soomla.Store.StoreInventory.GiveItem("diamond_currency_id", 100);
+        Soomla.Store.StoreInventory.GiveItem(DiamondAssets.CURRENCY_ID, 100);
     }
 }

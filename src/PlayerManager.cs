@@ -515,7 +515,7 @@ public class PlayerManager : MonoBehaviour
     public bool AddDiamond(int amount)
     {
         // Diamonds live in the Soomla store inventory, not in Money.
-        StoreInventory.GiveItem("diamond_currency_id", amount);
+        StoreInventory.GiveItem(DiamondAssets.CURRENCY_ID, amount);
         return true;
     }
 
