@@ -454,7 +454,7 @@ public class BattleCtrl : MonoBehaviour {
 	}
 	//バトル前待機ののコルーチン
 	IEnumerator WaitBattleStart(){
-		yield return new WaitForSeconds(2.0f);
+		yield return new WaitForSeconds(WAIT_START);
 		foreach (BaseCharacter player in players) {
 			player.GetCharacterGO().GetComponent<Animator>().SetTrigger("StartMoveBattlePosition");
 			yield return new WaitForSeconds(WAIT_MOVE);
