@@ -275,7 +275,7 @@ public class BattleCtrl : MonoBehaviour {
 	 * ********************************************************/
 	void InitCharacterPersona(GameObject personaPrefab, List<BaseCharacter> characters ,List<GameObject> formations , string imageNamePrefix){
 		foreach(BaseCharacter player in characters){
-			GameObject p = Instantiate(personaPrefab) as GameObject;
+			GameObject p = Instantiate(personaPrefab);
 			// Position indexes the formation list, so it must be a valid index into it.
 			p.transform.SetParent(formations[player.Position].transform, false);
 			p.GetComponent<CharacterPersona>().characterImage.sprite = Resources.Load<Sprite>(imageNamePrefix+"/"+player.Image);

@@ -56,7 +56,7 @@ public class CharacterPersona : MonoBehaviour {
 	/// from player-side effects.
 	/// </summary>
 	public void TriggerAttackedEvade(int damage, bool isPlayer){
-		var atked = Instantiate(evadeEffect) as GameObject;
+		var atked = Instantiate(evadeEffect);
 		atked.transform.SetParent(this.transform, false);
 		if(!isPlayer){
 			atked.transform.Rotate(0, 180, 0);
@@ -66,7 +66,7 @@ public class CharacterPersona : MonoBehaviour {
 		DisplayDamage(damage);
 	}
 	public void TriggerAttackedGuard(int damage, bool isPlayer){
-		var atked = Instantiate(guardEffect) as GameObject;
+		var atked = Instantiate(guardEffect);
 		atked.transform.SetParent(this.transform, false);
 		if(!isPlayer){
 			atked.transform.Rotate(0, 180, 0);
@@ -78,7 +78,7 @@ public class CharacterPersona : MonoBehaviour {
 	
 	//ダメージ数値を表示する
 	void DisplayDamage(int damage){
-		var txt = Instantiate(damagedText) as GameObject;
+		var txt = Instantiate(damagedText);
 		txt.GetComponent<Text>().text = damage.ToString();
 		txt.transform.SetParent(this.transform, false);
 	}

@@ -20,14 +20,14 @@ public class EquipEffect
         this.Name = e.name;
         // 0.1-0.2 のように範囲指定し、ランダムにする(パラメータごとにランダムに値を変えたかったため）
         // 非ランダムな場合は、0.1-0.1で指定
-        this.HPModifier = GetRandom((double)e.hp_min, (double)e.hp_max);
-        this.PowerModifier = GetRandom((double)e.power_min, (double)e.power_max);
-        this.DefenceModifier = GetRandom((double)e.defence_min, (double)e.defence_max);
-        this.MoneyModifier = GetRandom((double)e.money_min, (double)e.money_max);
-        this.ExpModifier = GetRandom((double)e.experience_min, (double)e.experience_max);
-        this.ItemDropModifier = GetRandom((double)e.itemdrop_min, (double)e.itemdrop_max);
-        this.GuardModifier = GetRandom((double)e.guard_min, (double)e.guard_max);
-        this.EvadeModifier = GetRandom((double)e.evade_min, (double)e.evade_max);
+        this.HPModifier = GetRandom(e.hp_min, e.hp_max);
+        this.PowerModifier = GetRandom(e.power_min, e.power_max);
+        this.DefenceModifier = GetRandom(e.defence_min, e.defence_max);
+        this.MoneyModifier = GetRandom(e.money_min, e.money_max);
+        this.ExpModifier = GetRandom(e.experience_min, e.experience_max);
+        this.ItemDropModifier = GetRandom(e.itemdrop_min, e.itemdrop_max);
+        this.GuardModifier = GetRandom(e.guard_min, e.guard_max);
+        this.EvadeModifier = GetRandom(e.evade_min, e.evade_max);
         this.Description = "[" + e.name + "] " + this.FindMainPercent();
         this.Image = e.image;
     }

@@ -483,7 +483,7 @@ public class PlayerManager : MonoBehaviour
         Entity_Level.Param param = this.gameObject.GetComponent<LevelDatabase>().FindLevelEntity(Level + 1);
 
         // Fraction of the next level's requirement already gained, e.g. 50 of 200 gives 0.25.
-        return (float)CurrentExp / (float)param.experience;
+        return (float)CurrentExp / param.experience;
     }
 
     public void SetFirstLevel(Player player)

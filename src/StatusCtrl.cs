@@ -48,7 +48,7 @@ public class StatusCtrl : MonoBehaviour {
 		foreach (var p in GameManager.playerManager.players)
 		{
 			// プレハブを出現させる
-			var playerObject = Instantiate(characterTogglePrefab) as GameObject;
+			var playerObject = Instantiate(characterTogglePrefab);
 			// リスト下の適切な位置に表示
 			playerObject.transform.SetParent(playerListZone.transform, false);
 			// トグルグループに入れる（あとで一つめだけをONにする）
@@ -134,14 +134,14 @@ public class StatusCtrl : MonoBehaviour {
 		}
 		// The active skill icon comes first and starts switched on; passive skill icons follow in
 		// list order.
-		var iconPrefab = Instantiate(skillIconTogglePrefab) as GameObject;
+		var iconPrefab = Instantiate(skillIconTogglePrefab);
 		iconPrefab.GetComponent<SkillIconToggle>().Initialize(p.activeSkill, this);
 		iconPrefab.transform.SetParent(skillIconToggleParent.transform, false);
 		iconPrefab.GetComponent<Toggle>().group = skillIconToggleParent.GetComponent<ToggleGroup>();
 		// 初期状態ではアクティブスキル（一つめ）が表示されているようにする
 		iconPrefab.GetComponent<Toggle> ().isOn = true;
 		foreach (BaseSkill s in p.passiveSkills) {
-			var prefab = Instantiate(skillIconTogglePrefab) as GameObject;
+			var prefab = Instantiate(skillIconTogglePrefab);
 			prefab.GetComponent<SkillIconToggle>().Initialize(s, this);
 			prefab.transform.SetParent(skillIconToggleParent.transform, false);
 			prefab.GetComponent<Toggle>().group = skillIconToggleParent.GetComponent<ToggleGroup>();
