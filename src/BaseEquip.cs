@@ -129,8 +129,7 @@ public class BaseEquip
 
     public int TotalPower()
     {
-        double base_and_effects = this.MainAttribute() * this.effects.Sum(e => e.PowerModifier);
-        return (int)(this.Power * this.ConvertImproveToValue() + base_and_effects);
+        return (int)(this.Power * this.ConvertImproveToValue() + this.MainAttribute() * this.effects.Sum(e => e.PowerModifier));
     }
 
     public int TotalDefence()
@@ -216,8 +215,7 @@ public class BaseEquip
         // Sprites are looked up in a folder named after the Kind value, so folder names must match
         // the enum names; returns null if no sprite name equals Image.
         var sprites = Resources.LoadAll<Sprite>("Equip/" + e.kind);
-        var path = Array.Find<Sprite>(sprites, (Sprite sprite) => { return sprite.name.Equals(e.Image); });
-        return path;
+        return Array.Find<Sprite>(sprites, (Sprite sprite) => { return sprite.name.Equals(e.Image); });
     }
 
     // エフェクトの数を増やす。

@@ -74,16 +74,14 @@ public class EquipEffect
     // 指定した最小値と最大値の範囲から、double型の乱数を求める。
     public double GetRandom(double minimum, double maximum)
     {
-        var rnd = random;
         // Uniform in [minimum, maximum); equal bounds give that exact value.
-        var dbl = (rnd.NextDouble() * (maximum - minimum)) + minimum;
+        var dbl = (random.NextDouble() * (maximum - minimum)) + minimum;
         return System.Math.Round(dbl, 2); // 小数点第三位で四捨五入
     }
 
     public Sprite Sprite()
     {
         var sprites = Resources.LoadAll<Sprite>("Equip/skill");
-        var path = Array.Find<Sprite>(sprites, (Sprite sprite) => { return sprite.name.Equals(Image); });
-        return path;
+        return Array.Find<Sprite>(sprites, (Sprite sprite) => { return sprite.name.Equals(Image); });
     }
 }

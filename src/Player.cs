@@ -149,8 +149,7 @@ public class Player : BaseCharacter
     public override int TotalMorale
     { 
         get { 
-            int final = 0; 
-            return BaseMorale + final; 
+            return BaseMorale; 
         } 
     }
 
