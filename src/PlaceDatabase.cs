@@ -17,7 +17,7 @@ public class PlaceDatabase : MonoBehaviour {
     /// <summary>
     /// Returns null for an unknown id, so every enemy id a place lists must exist in enemyEntity.
     /// </summary>
-    private Entity_Enemy.Param GenerateEnemy(int enemyId)
+    private Entity_Enemy.Param FindEnemyParam(int enemyId)
     {
         foreach(var p in enemyEntity.param)
         {
@@ -42,7 +42,7 @@ public class PlaceDatabase : MonoBehaviour {
                 List<Enemy> enemies = new List<Enemy>();
                 foreach(var i in k.enemyid)
                 {
-                    enemies.Add(new Enemy(GenerateEnemy(i)));
+                    enemies.Add(new Enemy(FindEnemyParam(i)));
                 }
                 return enemies;
             }
@@ -66,7 +66,7 @@ public class PlaceDatabase : MonoBehaviour {
 
         for (int i = 0; i < spawnNum; i++)
         {
-            enemies.Add(new Enemy(GenerateEnemy(EnemyIds[Random.Range(0, enemyVariety)])));
+            enemies.Add(new Enemy(FindEnemyParam(EnemyIds[Random.Range(0, enemyVariety)])));
         }
         return enemies;
     }
@@ -80,7 +80,7 @@ public class PlaceDatabase : MonoBehaviour {
         List<int> enemyIds = SearchEnemyIds(placeId);
         foreach(int id in enemyIds)
         {
-            enemies.Add(new Enemy(GenerateEnemy(id)));
+            enemies.Add(new Enemy(FindEnemyParam(id)));
         }
         return enemies;
     }
@@ -98,7 +98,7 @@ public class PlaceDatabase : MonoBehaviour {
         // Each dictionary key is a position and each value a boss id.
         foreach(var b in dict)
         {
-            boss.Add(new Enemy(GenerateEnemy(b.Value), b.Key));
+            boss.Add(new Enemy(FindEnemyParam(b.Value), b.Key));
         }
         return boss;
     }
