@@ -274,18 +274,18 @@ public class BattleCtrl : MonoBehaviour {
 	 * 返り値：なし
 	 * ********************************************************/
 	void InitCharacterPersona(GameObject personaPrefab, List<BaseCharacter> characters ,List<GameObject> formations , string imageNamePrefix){
-		foreach(BaseCharacter player in characters){
+		foreach(BaseCharacter character in characters){
 			GameObject p = Instantiate(personaPrefab);
 			// Position indexes the formation list, so it must be a valid index into it.
-			p.transform.SetParent(formations[player.Position].transform, false);
-			p.GetComponent<CharacterPersona>().characterImage.sprite = Resources.Load<Sprite>(imageNamePrefix+"/"+player.Image);
+			p.transform.SetParent(formations[character.Position].transform, false);
+			p.GetComponent<CharacterPersona>().characterImage.sprite = Resources.Load<Sprite>(imageNamePrefix+"/"+character.Image);
 			 //敵キャラの場合、Scaleを修正する
-			if(player.GetType() == typeof (Enemy)){
-				Enemy ener = (Enemy) player;
-				var scale = (float)ener.Size;
+			if(character.GetType() == typeof (Enemy)){
+				Enemy enemy = (Enemy) character;
+				var scale = (float)enemy.Size;
 			  p.transform.localScale = new Vector3(scale,scale,1);
 			}
-			player.SetCharaterGO(p);
+			character.SetCharaterGO(p);
 		}
 	}
 	//全登場人物の体力を最大体力に、モラルを75にセット

@@ -3,15 +3,15 @@ using UnityEngine;
 public class BossButton : MonoBehaviour {
 
     private int BossId { get; set; }
-    private GameObject placeCharger;
+    private GameObject placeChanger;
 
     /// <summary>
-    /// Must run before any click, or placeCharger is unset.
+    /// Must run before any click, or placeChanger is unset.
     /// </summary>
     public void Initialize(int bossId, GameObject go)
     {
         BossId = bossId;
-        placeCharger = go;
+        placeChanger = go;
     }
 
 	/// <summary>
@@ -23,7 +23,7 @@ public class BossButton : MonoBehaviour {
 		GameManager.placeId = BossId;
 		BattleCtrl.instance.nextPlaceText.text = "BOSS";
 		BattleCtrl.instance.battleInfoAnim.SetBool("NextPlace", true);
-		placeCharger.SetActive(false);
+		placeChanger.SetActive(false);
         SoundManager.instance.TapButton();
     }
 }

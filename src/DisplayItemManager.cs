@@ -199,16 +199,16 @@ public class DisplayItemManager : MonoBehaviour
     public void Equip()
     {
         // Uses the last switched-on character toggle found; if none is on, nothing is equipped.
-        PlayerButton temp = null;
+        PlayerButton characterButton = null;
         foreach (var obj in GameObject.FindGameObjectsWithTag("CharacterToggle"))
         {
             if(obj.GetComponent<Toggle>().isOn)
             {
-                temp = obj.GetComponent<PlayerButton>();
+                characterButton = obj.GetComponent<PlayerButton>();
             }
         }
 
-        if (temp == null)
+        if (characterButton == null)
         {
             print("Unexpected");
             return;
@@ -219,7 +219,7 @@ public class DisplayItemManager : MonoBehaviour
             if(obj.GetComponent<Toggle>().isOn)
             {
                 BaseEquip e = obj.GetComponent<ItemToggleScript>().equip;
-                GameManager.equipManager.Equip(temp.player, e);
+                GameManager.equipManager.Equip(characterButton.player, e);
                 // Only the first switched-on item is equipped, even in multi-select mode.
                 return;
             }

@@ -47,8 +47,8 @@ public class HireManager : MonoBehaviour
             var player = item.Key;
 
             // 既に雇用済みの場合、Viewからは消す。
-            var dgearded = GameManager.playerManager.players.Any(p => p.Id == player.Id);
-            if (dgearded)
+            var alreadyHired = GameManager.playerManager.players.Any(p => p.Id == player.Id);
+            if (alreadyHired)
             {
                 continue;
             }

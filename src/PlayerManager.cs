@@ -238,8 +238,8 @@ public class PlayerManager : MonoBehaviour
 		// gives 240 exp.
 		AddExperienceAndSetLevel((int)Math.Min((long)result.experience * battleNum, int.MaxValue - CurrentExp));
 		this.Money += (long)result.money * battleNum;
-		List<BaseCharacter> param = GameManager.placeDatabase.SearchEnemies(GameManager.placeId);
-		List<BaseEquip> acquiredEquips = BattleCtrl.instance.ShortItemDrop(param, battleNum);
+		List<BaseCharacter> enemies = GameManager.placeDatabase.SearchEnemies(GameManager.placeId);
+		List<BaseEquip> acquiredEquips = BattleCtrl.instance.ShortItemDrop(enemies, battleNum);
 		List<BaseEquip> acquiredEquipsAfterSell = new List<BaseEquip>();
 		List<BaseEquip> selledEquips = new List<BaseEquip>();
 		foreach (BaseEquip eq in acquiredEquips)
@@ -335,7 +335,7 @@ public class PlayerManager : MonoBehaviour
         }
 
         BattleResult result = new BattleResult(0, 0, 0);
-        int okayCount = 0;
+        int noExpCount = 0;
         foreach (BattleResult b in this.battleResults)
         {
             result.experience += b.experience;
@@ -343,7 +343,7 @@ public class PlayerManager : MonoBehaviour
             // Battles with no experience still add their exp and money, but not their time.
             if (b.experience == 0)
             {
-                okayCount += 1;
+                noExpCount += 1;
                 continue;
             }
             else
@@ -352,18 +352,18 @@ public class PlayerManager : MonoBehaviour
             }
         }
 
-        if (okayCount == 1)
+        if (noExpCount == 1)
         {
             // Two timed battles are scaled to three, e.g. 20 s + 40 s = 60 s becomes 90 s, which
             // averages 30 s.
             result.elapsedSecond = (result.elapsedSecond / 2) * 3;
         }
-        else if (okayCount == 2)
+        else if (noExpCount == 2)
         {
             // One timed battle is counted three times, so the average equals that battle's time.
             result.elapsedSecond = result.elapsedSecond * 3;
         }
-        else if (okayCount == 3)
+        else if (noExpCount == 3)
         {
             // Without any battle that earned experience there is no rate to estimate from.
             return null;
