@@ -370,7 +370,7 @@ public class PlayerManager : MonoBehaviour
         }
 
         // Averages over three results, with integer division truncating exp and money.
-        return new BattleResult(result.experience / 3, result.money / 3, result.elapsedSecond / 3);
+        return new BattleResult(result.experience / STOCK_BATTLE_RESULT, result.money / STOCK_BATTLE_RESULT, result.elapsedSecond / STOCK_BATTLE_RESULT);
     }
 
     /// <summary>
