@@ -71,7 +71,7 @@ public class GameManager : MonoBehaviour
 			LoadFromSavedata ();
 			// Runs right after loading, so time away is measured from the saved time before the
 			// base is reset to now.
-			IsHouchi ();
+			RewardHouchi ();
 			// bgmVolume
 			if (bgmOn) {
 				CommonCtrl.instance.bgmAudioSource.volume = 1f;
@@ -129,7 +129,7 @@ public class GameManager : MonoBehaviour
 			Save ();            
 		} else {
 			// On resume, time spent paused is rewarded and the base is reset.
-			IsHouchi ();
+			RewardHouchi ();
 		}
 	}
 
@@ -179,7 +179,7 @@ public class GameManager : MonoBehaviour
 	}
 
 	// 経過時間から放置秒数を測り、文字情報としてpm.housiResultに代入するが、表示は（呼び出し元から）setActiveされたタイミングで行う
-	void IsHouchi()
+	void RewardHouchi()
 	{
 		// The reward is given only past the timer's threshold. The base is reset either way, so
 		// the same period is never counted twice.
