@@ -84,8 +84,8 @@ public class BattleCtrl : MonoBehaviour {
 				SoundManager.instance.Alert();
 			}
 			battleInfoAnim.SetBool("NextPlace", false);
-			GameObject[] havedCharaPanel = GameObject.FindGameObjectsWithTag("CharacterPersona");
-			foreach(var chara in havedCharaPanel){
+			GameObject[] personas = GameObject.FindGameObjectsWithTag("CharacterPersona");
+			foreach(var chara in personas){
 				Destroy(chara);
 			}
 			placeText.text = nextPlace.LocalizedName();

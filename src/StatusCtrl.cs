@@ -128,23 +128,23 @@ public class StatusCtrl : MonoBehaviour {
 		atk.text = (p.TotalPower.ToString());
 
 		// Skill アイコンのTempを削除
-		var skillPrefabs = GameObject.FindGameObjectsWithTag ("Temporary");
-		foreach (var ob in skillPrefabs) {
+		var skillIcons = GameObject.FindGameObjectsWithTag ("Temporary");
+		foreach (var ob in skillIcons) {
 			Destroy(ob);
 		}
 		// The active skill icon comes first and starts switched on; passive skill icons follow in
 		// list order.
-		var iconPrefab = Instantiate(skillIconTogglePrefab);
-		iconPrefab.GetComponent<SkillIconToggle>().Initialize(p.activeSkill, this);
-		iconPrefab.transform.SetParent(skillIconToggleParent.transform, false);
-		iconPrefab.GetComponent<Toggle>().group = skillIconToggleParent.GetComponent<ToggleGroup>();
+		var activeIcon = Instantiate(skillIconTogglePrefab);
+		activeIcon.GetComponent<SkillIconToggle>().Initialize(p.activeSkill, this);
+		activeIcon.transform.SetParent(skillIconToggleParent.transform, false);
+		activeIcon.GetComponent<Toggle>().group = skillIconToggleParent.GetComponent<ToggleGroup>();
 		// 初期状態ではアクティブスキル（一つめ）が表示されているようにする
-		iconPrefab.GetComponent<Toggle> ().isOn = true;
+		activeIcon.GetComponent<Toggle> ().isOn = true;
 		foreach (BaseSkill s in p.passiveSkills) {
-			var prefab = Instantiate(skillIconTogglePrefab);
-			prefab.GetComponent<SkillIconToggle>().Initialize(s, this);
-			prefab.transform.SetParent(skillIconToggleParent.transform, false);
-			prefab.GetComponent<Toggle>().group = skillIconToggleParent.GetComponent<ToggleGroup>();
+			var passiveIcon = Instantiate(skillIconTogglePrefab);
+			passiveIcon.GetComponent<SkillIconToggle>().Initialize(s, this);
+			passiveIcon.transform.SetParent(skillIconToggleParent.transform, false);
+			passiveIcon.GetComponent<Toggle>().group = skillIconToggleParent.GetComponent<ToggleGroup>();
 		}
 
 		// new name
@@ -184,8 +184,8 @@ public class StatusCtrl : MonoBehaviour {
 	public void DisplayEquipByKind(string k){
 		
 		// Clears every EquipToggle-tagged object so toggles from the previous kind do not remain.
-		var prefabs = GameObject.FindGameObjectsWithTag ("EquipToggle");
-		foreach (var ob in prefabs) {
+		var equipToggles = GameObject.FindGameObjectsWithTag ("EquipToggle");
+		foreach (var ob in equipToggles) {
 			Destroy(ob);
 		}
 
