@@ -101,8 +101,8 @@ public class PartyRuleTests : SceneTest
 	[Fact]
 	public void ATrophyGivesItsDiamondsOnce()
 	{
-		Assert.True(GameManager.trophyManager.Clear(33));
-		Assert.False(GameManager.trophyManager.Clear(33));
+		Assert.True(GameManager.trophyManager.Clear(TrophyData.GAME_CLEAR));
+		Assert.False(GameManager.trophyManager.Clear(TrophyData.GAME_CLEAR));
 		Assert.Equal(5 + 10, Diamonds);
 	}
 }

@@ -23,7 +23,7 @@ public class WorldRuleTests : SceneTest
 	{
 		Run("call DebugCtrl.AddMercenary", "call DebugCtrl.Clear");
 		GameManager.equipManager.Equip(Party.Hero(), GameManager.equipManager.equips[1]);
-		GameManager.trophyManager.Clear(3);
+		GameManager.trophyManager.Clear(TrophyData.FIRST_EQUIP_IMPROVE);
 		GameManager.rebirthManager.AddRebirthPoint();
 		GameManager.rebirthManager.LevelupMoney();
 		GameManager.instance.Save();
@@ -34,7 +34,7 @@ public class WorldRuleTests : SceneTest
 		Assert.Equal(40, saved.players[0].armor.ID);
 		Assert.Equal(1, saved.equips[1].EquipPlayerId);
 		Assert.Equal(Enumerable.Range(0, 15), saved.cleardPlaceId.OrderBy(i => i));
-		Assert.Contains(3, saved.trophy);
+		Assert.Contains(TrophyData.FIRST_EQUIP_IMPROVE, saved.trophy);
 		Assert.Equal((1, 1), (saved.rrp, saved.ml));
 	}
 
